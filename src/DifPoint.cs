@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DifPoint {
+    private int _x;
+    private int _y;
+    private int _w;
+    private int _h;
+    private bool _checked;
+
+    public DifPoint(int x, int y, int w, int h) {
+        _x = x;
+        _y = y;
+        _w = w;
+        _h = h;
+        // Widens small targets to at least 120, keeping them centred; for example, x 100 and w 40
+        // become x 60 and w 120.
+        if (_w < 120) { 
+            _x = _x - (120 - _w) / 2;
+            _w = 120;
+        }
+        if (_h < 120) { 
+            _y = _y - (120 - _h) / 2;
+            _h = 120;
+        }
+    }
+    public int X { get { return _x; } }
+    public int Y { get { return _y; } }
+    public int W { get { return _w; } }
+    public int H { get { return _h; } }
+    public bool Ischecked { get { return _checked; } set { _checked = value; } }
+    public bool IsPointIn(float x, float y) {
+        // Right and bottom edges are exclusive.
+        return _x <= x && x < _x + _w && _y <= y && y < _y + _h;
+    }
+}
