@@ -6,7 +6,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Text;
-using Syvano.Utility;
 
 using UnityEngine;
 
