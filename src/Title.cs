@@ -1,4 +1,3 @@
-using BradeDex.Spotdiff;
 using UnityEngine;
 
 /// <summary>

@@ -9,7 +9,7 @@ namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        public static string AppId { get; private set; }
+        internal static string AppId { get; private set; }
         public static void Initialize(string appId) { AppId = appId; }
     }
 

@@ -17,8 +17,8 @@ namespace UnityEngine
     {
         private static string _persistentDataPath;
 
-        public static string companyName { get; set; } = "DefaultCompany";
-        public static string productName { get; set; } = "Spotdiff";
+        public static string companyName { get; } = "DefaultCompany";
+        public static string productName { get; } = "Spotdiff";
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         // ~/.config/unity3d/<company>/<product>, made on first use; a test may point it elsewhere first.
