@@ -73,11 +73,9 @@ namespace UnityEngine
             else Engine.StopCoroutines(this);
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-        public Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component
         {
-            Component component = Attach((Component)Activator.CreateInstance(type));
+            T component = (T)Attach(Activator.CreateInstance<T>());
             Engine.Awaken(this);
             return component;
         }
