@@ -50,7 +50,7 @@ public static class Program
             case "show":
                 foreach (GameObject root in Engine.Roots.ToList()) Show(root, "");
                 break;
-            case "click":
+            case "click" when words.Length > 1 && words.Skip(2).All(w => !float.IsNaN(Number(w))):
                 Button button = Engine.Roots.ToList().SelectMany(Active).Select(g => g.GetComponent<Button>())
                     .FirstOrDefault(b => b != null && (b.name == words[1] || Active(b.gameObject).Any(g => g.GetComponent<Text>()?.text == words[1])));
                 if (button == null)
@@ -61,7 +61,7 @@ public static class Program
                 if (words.Length == 4) Input.mousePosition = new Vector3(Number(words[2]), Number(words[3]), 0);
                 button.Click();
                 break;
-            case "wait":
+            case "wait" when words.Length > 1 && !float.IsNaN(Number(words[1])):
                 Engine.Wait(Number(words[1]));
                 break;
             case "offline":
@@ -74,7 +74,7 @@ public static class Program
             case "resume":
                 Engine.Pause(words[0] == "pause");
                 break;
-            case "push":
+            case "push" when words.Length > 1:
                 FirebaseMessaging.Deliver(words[1]);
                 break;
             default:
@@ -83,7 +83,8 @@ public static class Program
         }
     }
 
-    private static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
+    // The number a word reads as, or NaN where it reads as none.
+    private static float Number(string word) { return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out float number) ? number : float.NaN; }
 
     // The object and its active children, parents first.
     private static IEnumerable<GameObject> Active(GameObject go)

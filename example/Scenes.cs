@@ -155,7 +155,7 @@ public static class Scenes
         return panel;
     }
 
-    // A result panel; an active clear panel means a clear.
+    // A result panel; an active clear panel means a clear, and only the clear panel shares one.
     private static void Result(GameObject panel, GameObject clear)
     {
         EndGame endGame = panel.AddComponent<EndGame>();
@@ -166,7 +166,7 @@ public static class Scenes
             _catImageGobj = Picture("ClearPicture", panel, 0, 0, 400, 400),
             _stageIdText = Label("StageId", panel),
         });
-        foreach (string name in new[] { "Retry", "Twitter", "Line", "Share" })
+        foreach (string name in panel == clear ? new[] { "Retry", "Twitter", "Line", "Share" } : new[] { "Retry" })
         {
             Button(name, panel, endGame, "On" + name + "Button");
         }
