@@ -405,6 +405,9 @@ public class Game : MonoBehaviour
             judgeGobjRect.localScale = new Vector3(2f - powF, 2f - powF, 2f - powF); // フェードインと共に縮小
             yield return null;
         }
+        judgeGobjColor.a = 1f;
+        judgeGobjImage.color = judgeGobjColor;
+        judgeGobjRect.localScale = new Vector3(1f, 1f, 1f);
 
         // キャストして大文字Textを取得してから、そのcomponentのtext変数に値をセットする
         _correctCntText.GetComponent<Text>().text = _correctCnt.ToString();

@@ -38,6 +38,11 @@ public class GameManager : MonoBehaviour
     {
     }
 
+    private void OnDestroy()
+    {
+        SceneManager.activeSceneChanged -= OnActiveSceneChanged;
+    }
+
     private void OnActiveSceneChanged(Scene prevScene, Scene nextScene)
     {
         SaveSys.Save();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -12,8 +13,8 @@ public static class ProbabilityCalclator
 
     public static bool DetectFromPercent(float percent) {
         int decimalLength = 0;
-        if (percent.ToString().IndexOf(".") > 0) {// 小数点がある場合は、小数点以下の長さを取得する
-            decimalLength = percent.ToString().Split(char.Parse("."))[1].Length;
+        if (percent.ToString(CultureInfo.InvariantCulture).IndexOf(".") > 0) {// 小数点がある場合は、小数点以下の長さを取得する
+            decimalLength = percent.ToString(CultureInfo.InvariantCulture).Split(char.Parse("."))[1].Length;
         }
 
         int power = (int)Mathf.Pow(10, decimalLength);// 10の小数点以下の長さ乗

@@ -85,7 +85,9 @@ public class PuzzlePieceNode : MonoBehaviour
             rectTransform.localScale = new Vector3(2 - powF, 2 - powF, 0);
             yield return null;
         }
-        // Snaps to exactly 1x, since float stepping may end the loop just short.
+        // Snaps to exactly 1x and full alpha, since float stepping may end the loop just short.
         rectTransform.localScale = new Vector3(1, 1, 0);
+        color.a = 1;
+        backImage.color = color;
     }
 }

@@ -1,6 +1,8 @@
 using System.IO;
 using System.Linq;
 using Syvano.Translight;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static Session;
 
@@ -152,6 +154,7 @@ public class GameTests
         Assert.DoesNotContain("DownloadPanel", screen);
 
         Run("wait 4", "click Download");
+        Assert.Equal(1f, Find(Engine.Roots, "PuzzlePieceNode(Clone)").transform.GetChild(0).GetComponent<Image>().color.a);
         Assert.Contains("DownloadCompPanel", Show());
         string wallpaper = Path.Combine(DataPath, "Gallery", "Nekonomachigaisagashi", "wallpaper.png");
         Assert.Equal(File.ReadAllBytes(Path.Combine(System.AppContext.BaseDirectory, "Resources", "Images", "puzzle.png")), File.ReadAllBytes(wallpaper));

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using Syvano.Translight;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static Session;
 
@@ -21,6 +23,9 @@ public class ServiceTests
         SaveSys.Load();
         Assert.True(World.LoadStageId(1));
         Assert.DoesNotContain("stage-001", Encoding.UTF8.GetString(File.ReadAllBytes(SaveFile)));
+        // Only the game scene's GameManager saves on the next scene change.
+        Delegate savers = (Delegate)typeof(SceneManager).GetField(nameof(SceneManager.activeSceneChanged), BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Assert.Single(savers.GetInvocationList());
 
         Restart();
         Run("wait 1.5", "click Start", "wait 0.1");

@@ -82,7 +82,7 @@ static class Session
         return Enumerable.Range(0, hints.childCount).Select(i => hints.GetChild(i).gameObject.activeSelf).ToArray();
     }
 
-    private static GameObject Find(System.Collections.Generic.IEnumerable<GameObject> objects, string name) =>
+    public static GameObject Find(System.Collections.Generic.IEnumerable<GameObject> objects, string name) =>
         objects.Select(go => go.name == name ? go : Find(Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).gameObject), name))
             .FirstOrDefault(go => go != null);
 }

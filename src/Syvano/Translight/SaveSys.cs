@@ -113,9 +113,9 @@ namespace Syvano.Translight{
       catch (Exception e)
       {
           Debug.Log(e.Message);
+          return false;
       }
       
-      // Exceptions above are only logged, so true comes back whether or not the write happened.
       return true;
     }
     /// <summary>
