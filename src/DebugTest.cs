@@ -13,7 +13,7 @@ public class DebugTest : MonoBehaviour {
     public void OnClearStage() {
         World.OnDeleteAll();
         // Marks stages 2 to 120 cleared after wiping, then saves so the state persists.
-        for (int id = 2; id <= 120; id++) {
+        for (int id = 2; id <= Consts.PUZZLE_MAX; id++) {
             World.ClearedStageId(id);
         }
         SaveSys.Save();
@@ -23,7 +23,7 @@ public class DebugTest : MonoBehaviour {
         // up cleared.
         int ClearCnt = Random.Range(1, 21);
         for (int i = 1; i <= ClearCnt; i++) {
-            World.ClearedStageId(Random.Range(1, 121));
+            World.ClearedStageId(Random.Range(1, Consts.PUZZLE_MAX + 1));
         }
         SaveSys.Save();
     }

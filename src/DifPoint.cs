@@ -15,13 +15,13 @@ public class DifPoint {
         _h = h;
         // Widens small targets to at least 120, keeping them centred; for example, x 100 and w 40
         // become x 60 and w 120.
-        if (_w < 120) { 
-            _x = _x - (120 - _w) / 2;
-            _w = 120;
+        if (_w < Consts.MIN_DIAMETER) { 
+            _x = _x - (Consts.MIN_DIAMETER - _w) / 2;
+            _w = Consts.MIN_DIAMETER;
         }
-        if (_h < 120) { 
-            _y = _y - (120 - _h) / 2;
-            _h = 120;
+        if (_h < Consts.MIN_DIAMETER) { 
+            _y = _y - (Consts.MIN_DIAMETER - _h) / 2;
+            _h = Consts.MIN_DIAMETER;
         }
     }
     public int X { get { return _x; } }

@@ -93,9 +93,9 @@ public class Game : MonoBehaviour
             _difPanelGobj.GetComponent<Image>().sprite = null;
 
             // ファイル読込
-            Sprite correctPanelSprite = Resources.Load<Sprite>("Images/Question/" + World.StageDatas[World.StageId - 1][0]);
-            Sprite difPanelSprite = Resources.Load<Sprite>("Images/Question/" + World.StageDatas[World.StageId - 1][1]);
-            List<string[]> difPointList = Syvano.Common.CsvReader.ReadResource("Csv/Question/" + World.StageDatas[World.StageId - 1][2]);
+            Sprite correctPanelSprite = Resources.Load<Sprite>("Images/Question/" + World.StageDatas[World.StageId - 1][(int)Consts.FileChild.CORRECT_IMAGE]);
+            Sprite difPanelSprite = Resources.Load<Sprite>("Images/Question/" + World.StageDatas[World.StageId - 1][(int)Consts.FileChild.DIF_IMAGE]);
+            List<string[]> difPointList = Syvano.Common.CsvReader.ReadResource("Csv/Question/" + World.StageDatas[World.StageId - 1][(int)Consts.FileChild.DIF_POINT]);
 
             // Any missing resource sends the player back to the menu. World.SceneName must be set
             // before the Load scene starts.
@@ -114,7 +114,7 @@ public class Game : MonoBehaviour
 
             // int.Parse throws FormatException, which the NullReferenceException catch does not
             // handle.
-            _baseHeight = int.Parse(World.StageDatas[World.StageId - 1][5]);
+            _baseHeight = int.Parse(World.StageDatas[World.StageId - 1][(int)Consts.FileChild.HEIGHT]);
             _difpts = new DifPoint[difPointList.Count];
             for (int i = 0; i < difPointList.Count; i++)
             {
@@ -171,7 +171,7 @@ public class Game : MonoBehaviour
 
                     // HasLoaded is set back to true from a coroutine, so it turns true again only
                     // on a later frame.
-                    StartCoroutine(HasLoadedTrue(0));
+                    StartCoroutine(HasLoadedTrue(Consts.WAIT_TIME));
                 }
 
             }
@@ -204,8 +204,8 @@ public class Game : MonoBehaviour
     {
         try
         {
-            float baseWidth = int.Parse(World.StageDatas[World.StageId - 1][4]);
-            float baseHeight = int.Parse(World.StageDatas[World.StageId - 1][5]);
+            float baseWidth = int.Parse(World.StageDatas[World.StageId - 1][(int)Consts.FileChild.WIDTH]);
+            float baseHeight = int.Parse(World.StageDatas[World.StageId - 1][(int)Consts.FileChild.HEIGHT]);
             RectTransform rt = panelGobj.GetComponent<RectTransform>();
             float panelWidth = rt.rect.width;
             float panelHeight = rt.rect.height;
@@ -263,7 +263,7 @@ public class Game : MonoBehaviour
         try
         {
             // Taps do nothing once the stage is cleared or lost.
-            if (_correctCnt == _difMax || _missCnt >= 3)
+            if (_correctCnt == _difMax || _missCnt >= Consts.LIFE_MAX)
             {
                 return;
             }
@@ -343,7 +343,7 @@ public class Game : MonoBehaviour
                     StartCoroutine(Miss(_difPanelGobj, sourceX, sourceY));
                     StartCoroutine(Miss(_correctPanelGobj, sourceX, sourceY));
 
-                    if (_missCnt >= 3)
+                    if (_missCnt >= Consts.LIFE_MAX)
                     {
                         StartCoroutine("GameOver");
                     }
@@ -373,8 +373,8 @@ public class Game : MonoBehaviour
 
         // 判定Nodeの生成
         GameObject judgePanelGobj = regionPanelGame.transform.GetChild((int)RegionChild.JUDGE).gameObject;
-        float w = pts.W * panelRateX * 1f;
-        float h = pts.H * panelRateX * 1f;
+        float w = pts.W * panelRateX * Consts.CORRECT_SCALE;
+        float h = pts.H * panelRateX * Consts.CORRECT_SCALE;
         // Centre of the box in region-local space with a centred origin. With scale 0.625, width
         // 500, X 100 and W 40: 62.5 - 250 + 12.5 = -175.
         float x = pts.X * panelRateX - 0.5f * successWidth + pts.W * panelRateX / 2;
@@ -445,8 +445,8 @@ public class Game : MonoBehaviour
 
         // 判定Nodeの生成
         GameObject judgePanelGobj = regionPanelGame.transform.GetChild((int)RegionChild.JUDGE).gameObject;
-        float w = (_missNodePrefab.GetComponent<RectTransform>().sizeDelta.x) * 1f * panelRateX;
-        float h = (_missNodePrefab.GetComponent<RectTransform>().sizeDelta.y) * 1f * panelRateX;
+        float w = (_missNodePrefab.GetComponent<RectTransform>().sizeDelta.x) * Consts.MISS_SCALE * panelRateX;
+        float h = (_missNodePrefab.GetComponent<RectTransform>().sizeDelta.y) * Consts.MISS_SCALE * panelRateX;
         // The click arrives bottom-left based and is shifted back to centre origin.
         float x = clickX - 0.5f * successWidth;
         float y = clickY - 0.5f * successHeight;
@@ -510,7 +510,7 @@ public class Game : MonoBehaviour
             }
 
             GameObject lifeNodeUnitPrefab = Resources.Load<GameObject>("Prefabs/LifeNode");
-            for (int i = 1; i <= 3; i++)
+            for (int i = 1; i <= Consts.LIFE_MAX; i++)
             {
                 GameObject lifeNodeUnitObj = Instantiate(lifeNodeUnitPrefab,
                                                          _lifeGobj.transform);
@@ -518,7 +518,7 @@ public class Game : MonoBehaviour
                 LifeNode lifeNodeUnit = lifeNodeUnitObj.GetComponent<LifeNode>();
                 lifeNodeUnit.Volume = i;
                 // Example: one miss marks nodes 1 and 2 as remaining and node 3 as lost.
-                lifeNodeUnit.Check = (i <= 3 - _missCnt);
+                lifeNodeUnit.Check = (i <= Consts.LIFE_MAX - _missCnt);
             }
         }
         catch (System.NullReferenceException ex)
@@ -530,7 +530,7 @@ public class Game : MonoBehaviour
     // ヒントNodeを生成
     public HintNode[] AddHintPanel(GameObject panelGobj)
     {
-        HintNode[] hint = new HintNode[4];
+        HintNode[] hint = new HintNode[Consts.HINT_ROWS_COUNT * Consts.HINT_COLUMN_COUNT];
         try
         {
             GameObject regionPanelGobj = panelGobj.transform.GetChild((int)Child.REGION).gameObject;
@@ -546,18 +546,18 @@ public class Game : MonoBehaviour
                 Destroy(hintPanelGobj.transform.GetChild(i).gameObject);
             }
 
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < Consts.HINT_ROWS_COUNT; i++)
             {
-                for (int j = 0; j < 2; j++)
+                for (int j = 0; j < Consts.HINT_COLUMN_COUNT; j++)
                 {
-                    int cnt = i * 2 + j;
+                    int cnt = i * Consts.HINT_COLUMN_COUNT + j;
 
                     GameObject hintNodePrefab = Resources.Load<GameObject>("Prefabs/HintNode");
                     GameObject hintNodeObj = Instantiate(hintNodePrefab,
                                                  hintPanelGobj.transform);
                     RectTransform hintNodeRect = hintNodeObj.GetComponent<RectTransform>();
-                    float hintNodeWidth = panelWidth / 2;
-                    float hintNodeHeight = panelHeight / 2;
+                    float hintNodeWidth = panelWidth / Consts.HINT_COLUMN_COUNT;
+                    float hintNodeHeight = panelHeight / Consts.HINT_ROWS_COUNT;
 
                     // サイズ設定
                     hintNodeRect.sizeDelta = new Vector2(hintNodeWidth, hintNodeHeight);
@@ -598,7 +598,7 @@ public class Game : MonoBehaviour
         try
         {
             // Help panels cannot open after the stage has ended.
-            if (_correctCnt == _difMax || _missCnt >= 3)
+            if (_correctCnt == _difMax || _missCnt >= Consts.LIFE_MAX)
             {
                 return;
             }

@@ -40,7 +40,7 @@ public class PostMenu : MonoBehaviour
         SetPost();
         // Post buttons show only after three posts and while a piece above StageMax is still
         // unearned.
-        if (World.PostCnt >= 3 && _pieceId > World.StageMax)
+        if (World.PostCnt >= Consts.ACTIVE_POST_DEFAULT_COUNT && _pieceId > World.StageMax)
         {
             PostSetActive(true);
         }
@@ -75,7 +75,7 @@ public class PostMenu : MonoBehaviour
             _puzzleGetPanelGobj.SetActive(true);
             PostSetActive(false);
 
-            StartCoroutine(HasLoadedTrue(0f));
+            StartCoroutine(HasLoadedTrue(Consts.WAIT_TIME));
 
         }
     }
@@ -108,7 +108,7 @@ public class PostMenu : MonoBehaviour
 
         // Searches down from 120 for the highest uncleared id above StageMax. If none is found,
         // _pieceId stays StageMax and fails the checks above.
-        for (int i = 120; i > World.StageMax; i--)
+        for (int i = Consts.PUZZLE_MAX; i > World.StageMax; i--)
         {
             if (World.LoadStageId(i) == false)
             {

@@ -76,7 +76,7 @@ public class Puzzle : MonoBehaviour
                 rectPuzzlePanel.sizeDelta = new Vector2(spriteWidth / (float)spriteHeight * puzzleHeight, puzzleHeight);
             }
 
-            _puzzleMaxText.GetComponent<Text>().text = 120.ToString();
+            _puzzleMaxText.GetComponent<Text>().text = Consts.PUZZLE_MAX.ToString();
 
             // パズルパネルのサイズ取得
             _puzzleWidth = rectPuzzlePanel.sizeDelta.x;
@@ -89,8 +89,8 @@ public class Puzzle : MonoBehaviour
 
             // パズルピースプレハブのサイズ取得
             RectTransform rectPuzzlePieceNodePrefab = _puzzlePieceNodePrefab.GetComponent<RectTransform>();
-            _pieceWidth = _puzzleWidth / 15f;
-            _pieceHeight = _puzzleHeight / 8f;
+            _pieceWidth = _puzzleWidth / Consts.COLUMNS_COUNT;
+            _pieceHeight = _puzzleHeight / Consts.ROWS_COUNT;
             _piecePivotX = rectPuzzlePieceNodePrefab.pivot.x;
             _piecePivotY = rectPuzzlePieceNodePrefab.pivot.y;
             // Writes the size onto the loaded prefab asset, so every later instance gets it
@@ -131,13 +131,13 @@ public class Puzzle : MonoBehaviour
             }
             // The grid is 8 rows by 15 columns, matching the 15 and 8 divisors used for piece size
             // in Start.
-            for (int h = 1; h <= 8; h++)
+            for (int h = 1; h <= Consts.ROWS_COUNT; h++)
             {
-                for (int w = 1; w <= 15; w++)
+                for (int w = 1; w <= Consts.COLUMNS_COUNT; w++)
                 {
                     // One-based piece index in row-major order, e.g. h=2, w=3 gives 18; row 0 of
                     // the CSV must hold at least 120 stage ids.
-                    int jpn_volume = (h - 1) * 15 + w;
+                    int jpn_volume = (h - 1) * Consts.COLUMNS_COUNT + w;
                     GameObject child = Instantiate(_puzzlePieceNodePrefab, new Vector3(0, 0, 0), Quaternion.identity, _puzzlePanelGobj.transform);
                     PuzzlePieceNode puzzlePieceNode = child.GetComponent<PuzzlePieceNode>();
 
@@ -161,7 +161,7 @@ public class Puzzle : MonoBehaviour
             _puzzleCntText.GetComponent<Text>().text = puzzleCnt.ToString();
 
             // パズルを完成させた時の処理
-            if (puzzleCnt == 120)
+            if (puzzleCnt == Consts.PUZZLE_MAX)
             {
                 // The first completion plays the fanfare and marks completion; later visits show
                 // only the download panel.

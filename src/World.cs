@@ -139,13 +139,13 @@ public static class World
             // The last page takes whatever remains, and a remainder of exactly six still takes
             // six. With 14 stages the pages are {1,6}, {7,6}, {13,2}. An empty table yields no
             // pages.
-            if (siteCnt + 6 >= _stageMax)
+            if (siteCnt + Consts.STAGE_COUNT >= _stageMax)
             {
                 cnt = _stageMax - siteCnt;
             }
             else
             {
-                cnt = 6;
+                cnt = Consts.STAGE_COUNT;
             }
 
             // Each entry holds the first stage id on the page (1-based) and how many stages the
@@ -334,7 +334,7 @@ public static class World
     {
         World.OnDeleteAll();
 
-        for (int i = 2; i <= 120; i++)
+        for (int i = 2; i <= Consts.PUZZLE_MAX; i++)
         {
             World.ClearedStageId(i);
         }
@@ -348,7 +348,7 @@ public static class World
 
         for (int i = 1; i <= cnt; i++)
         {
-            World.ClearedStageId(UnityEngine.Random.Range(1, 121));
+            World.ClearedStageId(UnityEngine.Random.Range(1, Consts.PUZZLE_MAX + 1));
         }
     }
 

@@ -51,10 +51,10 @@ namespace BradeDex.Spotdiff
 		void Start ()
 		{
             // Column 0 of the stage row names the thumbnail image under Images/Question.
-            Sprite sprite = Resources.Load<Sprite>("Images/Question/" + World.StageDatas[Volume - 1][0]);
+            Sprite sprite = Resources.Load<Sprite>("Images/Question/" + World.StageDatas[Volume - 1][(int)Consts.FileChild.CORRECT_IMAGE]);
             if(null == sprite)
             {
-                Debug.LogError(World.StageDatas[Volume - 1][0] + "ファイルがありません");
+                Debug.LogError(World.StageDatas[Volume - 1][(int)Consts.FileChild.CORRECT_IMAGE] + "ファイルがありません");
                 World.SceneName = "Scenes/Menu";
                 SceneManager.LoadSceneAsync("Scenes/Menu");
                 return;
@@ -63,7 +63,7 @@ namespace BradeDex.Spotdiff
             _volumeText.text = "Q" + World.CngDigitStr(Volume, 2);
             // Column 3 set to "1" marks a hard stage, shown with the hard icon and white label
             // text.
-            if (World.StageDatas[Volume - 1][3] == "1")
+            if (World.StageDatas[Volume - 1][(int)Consts.FileChild.DIFFICULTY] == "1")
             {
                 // 改装版
                 _iconImageGobj.transform.GetChild((int)Child.NORMAL).gameObject.SetActive(false);
