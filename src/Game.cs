@@ -240,9 +240,7 @@ public class Game : MonoBehaviour
             regionPanelGobj.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 0.5f);
             regionPanelGobj.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 0.5f);
 
-            Vector2 sizeDelta = regionPanelGobj.GetComponent<RectTransform>().sizeDelta;
-            sizeDelta = new Vector2(imageWidth, imageHeight);
-            regionPanelGobj.GetComponent<RectTransform>().sizeDelta = sizeDelta;
+            regionPanelGobj.GetComponent<RectTransform>().sizeDelta = new Vector2(imageWidth, imageHeight);
 
             // 表示がズレる場合, アスペクト比を固定する, pivotを考慮」する必要がある
 

@@ -31,7 +31,7 @@ public static class ProbabilityCalclator
 	public static T DetermineFromDict<T>(Dictionary<T, int> targetDict) {
 		var dict = new Dictionary<T, float>();
 		foreach (var p in targetDict) {
-			dict.Add(p.Key, (float)p.Value);
+			dict.Add(p.Key, p.Value);
 		}
 
 		return DetermineFromDict<T>(dict);

@@ -150,10 +150,10 @@ public class Puzzle : MonoBehaviour
                     puzzlePieceNode.Volume = int.Parse(_puzzleDatas[0][jpn_volume - 1]);
                     // Places the piece pivot inside its cell, measured from the panel's left edge
                     // and then shifted by the panel pivot.
-                    puzzlePieceNode.PosX = ((float)(w - 1 + 1f * _piecePivotX)) * _pieceWidth - _puzzleWidth * _puzzlePivotX;
+                    puzzlePieceNode.PosX = (w - 1 + 1f * _piecePivotX) * _pieceWidth - _puzzleWidth * _puzzlePivotX;
                     // Rows count downward from the panel's top edge, hence the negation and the (1
                     // - pivot) term.
-                    puzzlePieceNode.PosY = -1 * ((float)(h - 1f * _piecePivotY)) * _pieceHeight + _puzzleHeight * (1 - _puzzlePivotY);
+                    puzzlePieceNode.PosY = -1 * (h - 1f * _piecePivotY) * _pieceHeight + _puzzleHeight * (1 - _puzzlePivotY);
                 }
             }
 
