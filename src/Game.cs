@@ -267,24 +267,24 @@ public class Game : MonoBehaviour
             }
 
             // クリック判定
-            float successWidth = regionPanelGobj.GetComponent<RectTransform>().sizeDelta.x;    // 表示画面横幅
-            float successHeight = regionPanelGobj.GetComponent<RectTransform>().sizeDelta.y;    // 表示画面縦幅
+            float regionWidth = regionPanelGobj.GetComponent<RectTransform>().sizeDelta.x;    // 表示画面横幅
+            float regionHeight = regionPanelGobj.GetComponent<RectTransform>().sizeDelta.y;    // 表示画面縦幅
 
             // One factor serves both axes because SetPanelSize keeps the aspect. Example: 375/600
             // = 0.625.
-            float panelRateX = successHeight / _baseHeight;   // 表示画像縮尺（元画像サイズ基準で縦サイズを１としたときの表示縮尺の倍率, 差分点取得時使用）
+            float panelRateX = regionHeight / _baseHeight;   // 表示画像縮尺（元画像サイズ基準で縦サイズを１としたときの表示縮尺の倍率, 差分点取得時使用）
 
             // マウス取得
             Vector2 mousePos = Input.mousePosition;
-            Vector2 success = regionPanelGobj.transform.InverseTransformPoint(mousePos); // pivotに依存しない座標
+            Vector2 localPos = regionPanelGobj.transform.InverseTransformPoint(mousePos); // pivotに依存しない座標
 
             // Local y grows upward, so with a centred pivot this puts 0,0 at the bottom-left
             // corner, the same frame the Y flip in Start uses.
-            float sourceX = success.x + 0.5f * successWidth; // クリック座標x, 中心を0.5とした値から左上を基準とする座標に調整
-            float sourceY = success.y + 0.5f * successHeight; // クリック座標y, 中心を0.5とした値から左上を基準とする座標に調整
+            float sourceX = localPos.x + 0.5f * regionWidth; // クリック座標x, 中心を0.5とした値から左上を基準とする座標に調整
+            float sourceY = localPos.y + 0.5f * regionHeight; // クリック座標y, 中心を0.5とした値から左上を基準とする座標に調整
 
             // Taps outside the shown image are neither hits nor misses.
-            if (sourceX >= 0 && sourceX < successWidth && sourceY >= 0 && sourceY < successHeight)
+            if (sourceX >= 0 && sourceX < regionWidth && sourceY >= 0 && sourceY < regionHeight)
             {
                 // ヒントを非表示
                 HideHint();
@@ -360,23 +360,23 @@ public class Game : MonoBehaviour
     /// </summary>
     public IEnumerator Correct(GameObject panelGobj, DifPoint pts)
     {
-        GameObject regionPanelGame = panelGobj.transform.GetChild((int)Child.REGION).gameObject;
-        float successWidth = regionPanelGame.GetComponent<RectTransform>().sizeDelta.x;
-        float successHeight = regionPanelGame.GetComponent<RectTransform>().sizeDelta.y;
+        GameObject regionPanelGobj = panelGobj.transform.GetChild((int)Child.REGION).gameObject;
+        float regionWidth = regionPanelGobj.GetComponent<RectTransform>().sizeDelta.x;
+        float regionHeight = regionPanelGobj.GetComponent<RectTransform>().sizeDelta.y;
 
-        float panelRateX = successHeight / _baseHeight; // 表示画像縮尺（元画像サイズ基準で縦サイズを１としたときの表示縮尺の倍率）
+        float panelRateX = regionHeight / _baseHeight; // 表示画像縮尺（元画像サイズ基準で縦サイズを１としたときの表示縮尺の倍率）
 
         // SEを再生
         AudioManager.Instance.PlaySE("correct");
 
         // 判定Nodeの生成
-        GameObject judgePanelGobj = regionPanelGame.transform.GetChild((int)RegionChild.JUDGE).gameObject;
+        GameObject judgePanelGobj = regionPanelGobj.transform.GetChild((int)RegionChild.JUDGE).gameObject;
         float w = pts.W * panelRateX * Consts.CORRECT_SCALE;
         float h = pts.H * panelRateX * Consts.CORRECT_SCALE;
         // Centre of the box in region-local space with a centred origin. With scale 0.625, width
         // 500, X 100 and W 40: 62.5 - 250 + 12.5 = -175.
-        float x = pts.X * panelRateX - 0.5f * successWidth + pts.W * panelRateX / 2;
-        float y = pts.Y * panelRateX - 0.5f * successHeight + pts.H * panelRateX / 2;
+        float x = pts.X * panelRateX - 0.5f * regionWidth + pts.W * panelRateX / 2;
+        float y = pts.Y * panelRateX - 0.5f * regionHeight + pts.H * panelRateX / 2;
 
         GameObject judgeNodeGobj = Instantiate(_correctNodePrefab,
                                                transform.position,
@@ -431,23 +431,23 @@ public class Game : MonoBehaviour
     /// </summary>
     public IEnumerator Miss(GameObject panelGobj, float clickX, float clickY)
     {
-        GameObject regionPanelGame = panelGobj.transform.GetChild((int)Child.REGION).gameObject;
+        GameObject regionPanelGobj = panelGobj.transform.GetChild((int)Child.REGION).gameObject;
 
-        float successWidth = regionPanelGame.GetComponent<RectTransform>().sizeDelta.x;
-        float successHeight = regionPanelGame.GetComponent<RectTransform>().sizeDelta.y;
+        float regionWidth = regionPanelGobj.GetComponent<RectTransform>().sizeDelta.x;
+        float regionHeight = regionPanelGobj.GetComponent<RectTransform>().sizeDelta.y;
 
-        float panelRateX = successHeight / _baseHeight; // 表示画像縮尺（元画像サイズ基準で縦サイズを１としたときの表示縮尺の倍率）
+        float panelRateX = regionHeight / _baseHeight; // 表示画像縮尺（元画像サイズ基準で縦サイズを１としたときの表示縮尺の倍率）
 
         // SEを再生
         AudioManager.Instance.PlaySE("miss");
 
         // 判定Nodeの生成
-        GameObject judgePanelGobj = regionPanelGame.transform.GetChild((int)RegionChild.JUDGE).gameObject;
+        GameObject judgePanelGobj = regionPanelGobj.transform.GetChild((int)RegionChild.JUDGE).gameObject;
         float w = (_missNodePrefab.GetComponent<RectTransform>().sizeDelta.x) * Consts.MISS_SCALE * panelRateX;
         float h = (_missNodePrefab.GetComponent<RectTransform>().sizeDelta.y) * Consts.MISS_SCALE * panelRateX;
         // The click arrives bottom-left based and is shifted back to centre origin.
-        float x = clickX - 0.5f * successWidth;
-        float y = clickY - 0.5f * successHeight;
+        float x = clickX - 0.5f * regionWidth;
+        float y = clickY - 0.5f * regionHeight;
 
         GameObject judgeNodeGobj = Instantiate(_missNodePrefab,
                                                transform.position,
@@ -652,11 +652,11 @@ public class Game : MonoBehaviour
             }
 
             // The returned numbers are used as 1-based indices into _difpts.
-            int[] _hintArray = GetUniqRandomNumbers.GetNumbers(1, _difpts.Length, _difpts.Length).ToArray();
+            int[] hintArray = GetUniqRandomNumbers.GetNumbers(1, _difpts.Length, _difpts.Length).ToArray();
 
             for (int i = 0; i < _difpts.Length; i++)
             {
-                DifPoint pts = _difpts[_hintArray[i] - 1];
+                DifPoint pts = _difpts[hintArray[i] - 1];
                 if (pts.Ischecked == false)
                 {
                     for (int j = 0; j < _hintNodeList[0].Length; j++)

@@ -137,17 +137,17 @@ public class Puzzle : MonoBehaviour
                 {
                     // One-based piece index in row-major order, e.g. h=2, w=3 gives 18; row 0 of
                     // the CSV must hold at least 120 stage ids.
-                    int jpn_volume = (h - 1) * Consts.COLUMNS_COUNT + w;
+                    int pieceNo = (h - 1) * Consts.COLUMNS_COUNT + w;
                     GameObject child = Instantiate(_puzzlePieceNodePrefab, new Vector3(0, 0, 0), Quaternion.identity, _puzzlePanelGobj.transform);
                     PuzzlePieceNode puzzlePieceNode = child.GetComponent<PuzzlePieceNode>();
 
                     // パズルをクリアしたかどうか判定
-                    if (World.LoadStageId(int.Parse(_puzzleDatas[0][jpn_volume - 1])))
+                    if (World.LoadStageId(int.Parse(_puzzleDatas[0][pieceNo - 1])))
                     {
                         puzzlePieceNode.Clear = true;
                         puzzleCnt++;
                     }
-                    puzzlePieceNode.Volume = int.Parse(_puzzleDatas[0][jpn_volume - 1]);
+                    puzzlePieceNode.Volume = int.Parse(_puzzleDatas[0][pieceNo - 1]);
                     // Places the piece pivot inside its cell, measured from the panel's left edge
                     // and then shifted by the panel pivot.
                     puzzlePieceNode.PosX = (w - 1 + 1f * _piecePivotX) * _pieceWidth - _puzzleWidth * _puzzlePivotX;
